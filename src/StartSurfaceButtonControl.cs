@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections;
+
+public class StartSurfaceButtonControl : MonoBehaviour {
+	public tk2dSprite t_Pic;
+	public tk2dSprite t_txt;
+	public tk2dSpriteAnimator animator;
+	public float deltaTime = 1;
+	// Use this for initialization
+	void Start () {
+		HidePic();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	/// <summary>
+	/// Hides the picture and text by zero scale, so they stay active.
+	/// </summary>
+	public void HidePic() {
+		animator.GetComponent<tk2dSpriteAnimator>().Stop();
+		t_Pic.transform.localScale = new Vector3(0,0,0);
+		t_txt.transform.localScale = new Vector3(0,0,0);
+	}
+	
+	/// <summary>
+	/// The picture and text appear at half the time and then animate for the full time. With 1,
+	/// they appear at 0.5 s and finish at 1.5 s.
+	/// </summary>
+	public float OpenBox(float time = 1) {
+		deltaTime = time;
+		animator.GetComponent<tk2dSpriteAnimator>().Play("Open");
+
+		StartCoroutine(ShowPic(deltaTime));
+		return deltaTime;
+	}
+	
+	IEnumerator ShowPic(float sec) {
+		yield return new WaitForSeconds(sec * 0.5f);
+		t_txt.transform.localScale = new Vector3(1,1,1);
+		// The text slides down from 0.08 above where it ends.
+		iTween.MoveFrom(t_txt.gameObject, new Vector3(t_txt.transform.position.x, t_txt.transform.position.y + 0.08f, t_txt.transform.position.z), sec);
+		t_Pic.transform.localScale = new Vector3(1,1,1);
+		iTween.ScaleFrom(t_Pic.gameObject, new Vector3(0f,0.0f,0.0f), sec);
+	}
+}

@@ -86,8 +86,8 @@ public class HelpControl : MonoBehaviour
 				dot [i].spriteId = 27;
 			}
 		}
-		// Page 1 swaps the next button for the main menu button, whatever maxPageIndex is set to.
-		if (currentPage != 1) {
+		// The last page swaps the next button for the main menu button.
+		if (currentPage != maxPageIndex) {
 			nextButton.SetActive (true);
 			mainMenu.SetActive (false);
 		} else {

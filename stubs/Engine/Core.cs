@@ -103,6 +103,8 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : class => components.FindAll(c => c is T).ConvertAll(c => c as T).ToArray();
+
 		/// <summary>Calls the method, public or private, on every script of this object.</summary>
 		public void SendMessage(string methodName, object value = null)
 		{

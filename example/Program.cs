@@ -33,7 +33,7 @@ public static class Host
 
 	public static void Run(string line)
 	{
-		var words = line.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+		var words = line.Split('#')[0].Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return;
 		try

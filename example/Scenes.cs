@@ -11,6 +11,7 @@ public static partial class Scenes
 		Engine.RegisterScene("Help", Help);
 		Engine.RegisterScene("changeScene", ChangeScene);
 		Engine.RegisterPrefab("Prefab/Loading", Loading);
+		RegisterTown();
 	}
 
 	static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

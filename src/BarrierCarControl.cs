@@ -40,9 +40,9 @@ public class BarrierCarControl : MonoBehaviour {
 
             for(int i = 0; i <= barrier.Length / 3; i ++)
             {
-                // The maximum is excluded, so the last barrier is never picked. Picks can repeat,
-                // so fewer than Length / 3 + 1 may be hidden.
-                tmpIndex = Random.Range(0, barrier.Length - 1);
+                // The maximum is excluded, so any barrier may be picked. Picks can repeat, so fewer
+                // than Length / 3 + 1 may be hidden.
+                tmpIndex = Random.Range(0, barrier.Length);
 
                 if(barrier[tmpIndex] != null)
                 {

@@ -145,10 +145,10 @@ public class GameWinMenu : MonoBehaviour
 	{
 		nextButton.enabled = false;
 		GameData.currentLevel++;
-		// Going past the last level also starts loading the choose-level scene, but execution
-		// continues into the loading below.
+		// Going past the last level goes back to the choose-level scene instead.
 		if (GameData.currentLevel > GameData.totalLevel) {
 			GameData.LoadChooseLevel();
+			return;
 		}
 		GameData.InstantiateLoading();
 		StartCoroutine(GameData.WaitAndLoadLevel(1.2f));

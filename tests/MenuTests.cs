@@ -112,7 +112,7 @@ public class MenuTests : GameTest
 		Assert.Equal(2, GameData.currentLevel);
 		Assert.DoesNotContain("TransporterCity", Printed);
 		Run("wait 0.1");
-		Assert.Contains("Scene 'TransporterCity'", Printed);
+		Assert.Equal("TransporterCity", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -42,6 +42,7 @@ public static class Host
 		}
 		catch (System.Exception e)
 		{
+			Engine.errors.Add(e);
 			Debug.Log("error: " + e.Message);
 		}
 	}

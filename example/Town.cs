@@ -90,6 +90,7 @@ public static partial class Scenes
 		pause.backButton = Button("PauseBack", pause.gameObject, 2, -1);
 		pause.textSprite = Sprite("PauseText", pause.gameObject, 0, 2);
 		pause.stopButton = main.stopButton;
+		main.stopMenu = pause;
 		var over = Obj("GameOverMenu", ui).AddComponent<GameOverMenu>();
 		over.chooseButton = Button("OverChoose", over.gameObject, -2, -1);
 		over.retryButton = Button("OverRetry", over.gameObject, 0, -1);

@@ -5,9 +5,7 @@ public class DisplayWidgetsControl : MonoBehaviour
 {
 	private void Start()
 	{
-		// Setting -1 first means the check below never finds 1, so this object is never destroyed
-		// in Start.
-		PlayerPrefs.SetInt("Display", -1);
+		// The key is set the first time, so later level starts remove the display at once.
 		if (PlayerPrefs.GetInt("Display", -1) == 1)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);

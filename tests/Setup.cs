@@ -60,7 +60,7 @@ public abstract class GameTest : IDisposable
 		new[] { "move Car1 46 0.5 36 0", "wait 1.1" },
 	};
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Console.SetOut(console);
 		Assert.Empty(Engine.errors);

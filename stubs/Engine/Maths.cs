@@ -53,8 +53,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;

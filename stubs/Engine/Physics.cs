@@ -71,7 +71,7 @@ namespace UnityEngine
 			var d = Cast(ray.origin, ray.direction.normalized, maxDistance);
 			if (d == null)
 				return false;
-			hitInfo = new RaycastHit { point = ray.origin + ray.direction.normalized * d.Value, collider = this, distance = d.Value };
+			hitInfo = new RaycastHit { point = ray.origin + ray.direction.normalized * d.Value, collider = this };
 			return true;
 		}
 
@@ -130,7 +130,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Collider collider;
-		public float distance;
 
 		public Transform transform => collider.transform;
 	}
@@ -157,7 +156,7 @@ namespace UnityEngine
 						if (d != null && d.Value < best)
 						{
 							best = d.Value;
-							hitInfo = new RaycastHit { point = start + direction * best, collider = box, distance = best };
+							hitInfo = new RaycastHit { point = start + direction * best, collider = box };
 						}
 					}
 			return hitInfo.collider != null;

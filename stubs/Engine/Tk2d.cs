@@ -114,10 +114,8 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = "";
 
-	/// <summary>Counts the commits, as the text shown follows the last one.</summary>
-	public int commits;
-
-	public void Commit() => commits++;
+	/// <summary>Nothing is drawn, so there is nothing to rebuild.</summary>
+	public void Commit() { }
 }
 
 public class tk2dSpriteAnimator : MonoBehaviour

@@ -201,17 +201,57 @@ namespace UnityEngine
 			}
 		}
 
-		internal Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
+		/// <summary>The world position, rotation and scale, worked out up the hierarchy in one pass.</summary>
+		internal void Pose(out Vector3 worldPosition, out Quaternion worldRotation, out Vector3 worldScale)
+		{
+			if (parentValue == null)
+			{
+				worldPosition = localPosition;
+				worldRotation = localRotation;
+				worldScale = localScale;
+				return;
+			}
+			parentValue.Pose(out var p, out var r, out var s);
+			worldPosition = p + r * Vector3.Scale(s, localPosition);
+			worldRotation = r * localRotation;
+			worldScale = Vector3.Scale(s, localScale);
+		}
+
+		internal Vector3 lossyScale
+		{
+			get
+			{
+				Pose(out _, out _, out var s);
+				return s;
+			}
+		}
 
 		public Vector3 position
 		{
-			get => parentValue == null ? localPosition : parentValue.TransformPoint(localPosition);
-			set => localPosition = parentValue == null ? value : Divide(Quaternion.Inverse(parentValue.rotation) * (value - parentValue.position), parentValue.lossyScale);
+			get
+			{
+				Pose(out var p, out _, out _);
+				return p;
+			}
+			set
+			{
+				if (parentValue == null)
+				{
+					localPosition = value;
+					return;
+				}
+				parentValue.Pose(out var p, out var r, out var s);
+				localPosition = Divide(Quaternion.Inverse(r) * (value - p), s);
+			}
 		}
 
 		public Quaternion rotation
 		{
-			get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
+			get
+			{
+				Pose(out _, out var r, out _);
+				return r;
+			}
 			set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
 		}
 
@@ -223,7 +263,11 @@ namespace UnityEngine
 
 		public Transform root => parentValue == null ? this : parentValue.root;
 
-		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+		public Vector3 TransformPoint(Vector3 point)
+		{
+			Pose(out var p, out var r, out var s);
+			return p + r * Vector3.Scale(s, point);
+		}
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
 			position += relativeTo == Space.World ? translation : rotation * translation;

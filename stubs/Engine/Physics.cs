@@ -25,22 +25,26 @@ namespace UnityEngine
 
 		internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
 
-		Vector3 Center => transform.TransformPoint(center);
-
-		Vector3 Half
+		/// <summary>The box in the world: its middle, its turn and its half sizes.</summary>
+		void World(out Vector3 middle, out Quaternion turn, out Vector3 half)
 		{
-			get
-			{
-				var s = Vector3.Scale(transform.lossyScale, size) * 0.5f;
-				return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-			}
+			transform.Pose(out var p, out turn, out var s);
+			middle = p + turn * Vector3.Scale(s, center);
+			half = Vector3.Scale(s, size) * 0.5f;
+			half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
 		}
 
-		/// <summary>The distance along the ray to where it enters the box, or null when it misses within maxDistance.</summary>
-		internal float? Cast(Vector3 origin, Vector3 direction, float maxDistance)
+		/// <summary>
+		/// The distance along the ray to where it enters the box; null when it misses within maxDistance, or,
+		/// with skipInside, when the ray starts inside the box.
+		/// </summary>
+		internal float? Cast(Vector3 origin, Vector3 direction, float maxDistance, bool skipInside = false)
 		{
-			var inverse = Quaternion.Inverse(transform.rotation);
-			Vector3 o = inverse * (origin - Center), d = inverse * direction, h = Half;
+			World(out var middle, out var turn, out var h);
+			var inverse = Quaternion.Inverse(turn);
+			Vector3 o = inverse * (origin - middle), d = inverse * direction;
+			if (skipInside && Math.Abs(o.x) <= h.x && Math.Abs(o.y) <= h.y && Math.Abs(o.z) <= h.z)
+				return null;
 			float near = 0, far = maxDistance;
 			for (int i = 0; i < 3; i++)
 			{
@@ -59,12 +63,6 @@ namespace UnityEngine
 			return near;
 		}
 
-		internal bool Contains(Vector3 point)
-		{
-			Vector3 o = Quaternion.Inverse(transform.rotation) * (point - Center), h = Half;
-			return Math.Abs(o.x) <= h.x && Math.Abs(o.y) <= h.y && Math.Abs(o.z) <= h.z;
-		}
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default;
@@ -78,7 +76,11 @@ namespace UnityEngine
 		/// <summary>Whether two turned boxes overlap, by the separating axis test.</summary>
 		internal static bool Overlap(Collider a, Collider b)
 		{
-			Quaternion ra = a.transform.rotation, rb = b.transform.rotation;
+			a.World(out var ca, out var ra, out var ha);
+			b.World(out var cb, out var rb, out var hb);
+			var between = cb - ca;
+			if (between.magnitude >= ha.magnitude + hb.magnitude)
+				return false;
 			var axesA = new[] { ra * Vector3.right, ra * Vector3.up, ra * Vector3.forward };
 			var axesB = new[] { rb * Vector3.right, rb * Vector3.up, rb * Vector3.forward };
 			var axes = new List<Vector3>(axesA);
@@ -90,7 +92,6 @@ namespace UnityEngine
 					if (c.magnitude > 1e-3f)
 						axes.Add(c.normalized);
 				}
-			Vector3 ha = a.Half, hb = b.Half, between = b.Center - a.Center;
 			foreach (var axis in axes)
 			{
 				float reach = 0;
@@ -150,9 +151,9 @@ namespace UnityEngine
 			var direction = (end - start).normalized;
 			foreach (var g in Engine.objects)
 				foreach (var c in g.components)
-					if (c is Collider box && box.Live && !box.Contains(start))
+					if (c is Collider box && box.Live)
 					{
-						var d = box.Cast(start, direction, length);
+						var d = box.Cast(start, direction, length, true);
 						if (d != null && d.Value < best)
 						{
 							best = d.Value;

@@ -66,14 +66,14 @@ namespace UnityEngine
 		{
 			if (activeSelfValue == value)
 				return;
-			var before = Engine.Scripts(this, true);
+			var wasRunning = value ? null : Engine.Scripts(this, true);
 			activeSelfValue = value;
 			if (Engine.building > 0)
 				return;
 			if (value)
 				Engine.Wake(Engine.Scripts(this, true));
 			else
-				foreach (var m in before)
+				foreach (var m in wasRunning)
 					if (m.enabled)
 						Engine.Call(m, "OnDisable");
 		}

@@ -22,6 +22,7 @@ public class LevelButtonControl : MonoBehaviour {
 		}
 		
 		levelNum.text = level.ToString();
+		button.OnClick -= LoadLevel;
 		button.OnClick += LoadLevel;
 		
 		// A grade of -1 means no saved result. Grades 0 to 4 are how many stars stay visible, so

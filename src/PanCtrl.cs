@@ -82,10 +82,10 @@ public class PanCtrl : MonoBehaviour {
 			
 			cPoint -= panCenter;
 			int i = 0;
-			// Vector2.Angle has no sign, so the direction comes from comparing slopes. From (1,0)
-			// to (1,1) gives atan 0.785 > 0, so +45.
-			float ymi = Mathf.Atan(cPoint.y / cPoint.x);
-			float qui = Mathf.Atan(sPoint.y / sPoint.x);
+			// Vector2.Angle has no sign, so the direction comes from the cross product's two terms. From
+			// (1,0) to (1,1) gives 1 > 0, so +45.
+			float ymi = sPoint.x * cPoint.y;
+			float qui = sPoint.y * cPoint.x;
 			if (ymi > qui)
 			{
 				i = 1;

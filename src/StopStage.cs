@@ -60,7 +60,7 @@ public class StopStage : MonoBehaviour {
                 // Folds each angle into 0 to 180.
                 mangle1 = Mathf.Repeat(mangle1, 180);
                 mangle2 = Mathf.Repeat(mangle2, 180);
-                if (mangle1 < 20 || Mathf.Abs(mangle1 -180) < 20 && mangle2 < 20 || Mathf.Abs(mangle2 -180) < 20)
+                if ((mangle1 < 20 || Mathf.Abs(mangle1 -180) < 20) && (mangle2 < 20 || Mathf.Abs(mangle2 -180) < 20))
                 {
                     Debug.Log("win over sec now");
                     // winOver stops further checks until a cube's exit clears it.

@@ -54,6 +54,9 @@ public class houseadnew : MonoBehaviour {
 		bannerimg = new Texture2D(300,250, TextureFormat.RGB24, false);
 		
 		yield return www;
+		if (www.error != null) {
+			yield break;
+		}
 		www.LoadImageIntoTexture(bannerimg);
 		print ("start "+Screen.width);
 		float ratioscale = 1f;

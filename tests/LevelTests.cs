@@ -132,6 +132,9 @@ public class LevelTests : GameTest
 	public void AreaNeedsOverASecondLinedUpAndLeavingStartsAgain()
 	{
 		StartLevel();
+		Run("move Car1 0 0.5 33.5 0", "move Car2 0 0.5 28 90", "wait 1.5");
+		Assert.False(Get<StopStage>("GetOnArea").winOver);
+		Run("move Car1 6 0.5 -6 0", "move Car2 6 0.5 -12 0");
 		Run("move Transporter 0 0.5 30 40", "wait 1.5");
 		Assert.False(Get<StopStage>("GetOnArea").winOver);
 		Run("move Transporter 0 0.5 60 0", "move Transporter 0 0.5 30 180", "wait 0.9");

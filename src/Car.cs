@@ -271,15 +271,15 @@ public class Car : MonoBehaviour
 	/// </summary>
 	public void OnGasDown(int direction)
 	{
-		this.wfl.motorTorque = (float)direction * this.maxMoto;
-		this.wfr.motorTorque = (float)direction * this.maxMoto;
+		this.wfl.motorTorque = direction * this.maxMoto;
+		this.wfr.motorTorque = direction * this.maxMoto;
 		for (int i = 0; i < this.wbl.Length; i++)
 		{
-			this.wbl[i].motorTorque = (float)direction * this.maxMoto;
+			this.wbl[i].motorTorque = direction * this.maxMoto;
 		}
 		for (int i = 0; i < this.wbr.Length; i++)
 		{
-			this.wbr[i].motorTorque = (float)direction * this.maxMoto;
+			this.wbr[i].motorTorque = direction * this.maxMoto;
 		}
 		// The flag keeps the clip from restarting on every press; Update clears it when the sound
 		// has faded out.

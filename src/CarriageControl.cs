@@ -72,7 +72,7 @@ public class CarriageControl : MonoBehaviour
 				{
 					// doorAction is -1 while closing and 1 while opening; it sets the sign of the
 					// step.
-					this.currentRotation.x -= this.rotationSpeed * Time.deltaTime * (float)this.doorAction;
+					this.currentRotation.x -= this.rotationSpeed * Time.deltaTime * this.doorAction;
 				}
 				this.carriageDoor.transform.localRotation = Quaternion.Euler(this.currentRotation);
 			}

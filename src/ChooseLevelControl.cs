@@ -96,7 +96,7 @@ public class ChooseLevelControl : MonoBehaviour
 		{
 			iTween.Stop(this.pagesParent);
 		}
-		iTween.RotateTo(this.pagesParent, new Vector3(0f, this.pageInterval * (float)this.currentPage, 0f), 1.2f);
+		iTween.RotateTo(this.pagesParent, new Vector3(0f, this.pageInterval * this.currentPage, 0f), 1.2f);
 	}
 
 	private void PrePage()
@@ -113,7 +113,7 @@ public class ChooseLevelControl : MonoBehaviour
 		float num = Mathf.Repeat(this.pagesParent.transform.rotation.eulerAngles.y, 360f);
 		// Rounds the angle to the nearest page: with an 18-degree interval, 40 gives page 2 and 50
 		// gives page 3.
-		float num2 = this.pageInterval * (float)(int)(num / this.pageInterval);
+		float num2 = this.pageInterval * (int)(num / this.pageInterval);
 		result = (int)(num / this.pageInterval);
 		if (num > num2 + this.pageInterval / 2f)
 		{

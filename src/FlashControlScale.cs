@@ -22,7 +22,7 @@ public class FlashControlScale : MonoBehaviour
 			this.upOrDown = 1;
 		}
 		// Scale and rotation step once per frame, so their speed follows the frame rate.
-		this.currentScale += this.scaleSpeed * (float)this.upOrDown;
+		this.currentScale += this.scaleSpeed * this.upOrDown;
 		base.gameObject.transform.localScale = Vector3.one * this.currentScale;
 		this.currentRotateAxis -= this.rotateSpeed;
 		base.gameObject.transform.localRotation = Quaternion.Euler(0f, 0f, this.currentRotateAxis);

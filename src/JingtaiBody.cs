@@ -11,7 +11,7 @@ public class JingtaiBody : MonoBehaviour
 		GameData.totalhitted++;
 		Debug.Log("before now "+GameData.totalhitted);
 		// Health falls by a quarter per hit counted here, so the fourth hit shows 0.
-		float hittednow = (4-(float)GameData.totalhitted)/4f;
+		float hittednow = (4-GameData.totalhitted)/4f;
 		Debug.Log("hitted now "+hittednow);
 		GameObject.Find("healthbar").GetComponent<UIProgressBar>().value = hittednow;
         // From the fourth hit onward, only a hit by a tagged Tractor or Car ends the game, and the

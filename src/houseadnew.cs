@@ -48,8 +48,8 @@ public class houseadnew : MonoBehaviour {
 			yield break;
 		}
 		
-		bannerurl = arr[1].ToString();
-		www = new WWW(arr[2].ToString());
+		bannerurl = arr[1];
+		www = new WWW(arr[2]);
 		// This is the starting size. The loaded image replaces the texture's contents.
 		bannerimg = new Texture2D(300,250, TextureFormat.RGB24, false);
 		

@@ -60,12 +60,12 @@ public class ChooseLevelControl : MonoBehaviour
 			// else snaps to the nearest page.
 			if (this.deltaTime <= 0.3f)
 			{
-				float num = this.UICamera.ScreenToWorldPoint(Input.mousePosition).x - this.begin.x;
-				if (num > 0.5f)
+				float drag = this.UICamera.ScreenToWorldPoint(Input.mousePosition).x - this.begin.x;
+				if (drag > 0.5f)
 				{
 					this.PrePage();
 				}
-				else if (num < -0.5f)
+				else if (drag < -0.5f)
 				{
 					this.NextPage();
 				}
@@ -109,13 +109,12 @@ public class ChooseLevelControl : MonoBehaviour
 
 	private int GetCurrentPage()
 	{
-		int result = 0;
-		float num = Mathf.Repeat(this.pagesParent.transform.rotation.eulerAngles.y, 360f);
+		float angle = Mathf.Repeat(this.pagesParent.transform.rotation.eulerAngles.y, 360f);
 		// Rounds the angle to the nearest page: with an 18-degree interval, 40 gives page 2 and 50
 		// gives page 3.
-		float num2 = this.pageInterval * (int)(num / this.pageInterval);
-		result = (int)(num / this.pageInterval);
-		if (num > num2 + this.pageInterval / 2f)
+		float pageAngle = this.pageInterval * (int)(angle / this.pageInterval);
+		int result = (int)(angle / this.pageInterval);
+		if (angle > pageAngle + this.pageInterval / 2f)
 		{
 			result++;
 		}
@@ -133,17 +132,17 @@ public class ChooseLevelControl : MonoBehaviour
 
 	public void SetLayout()
 	{
-		float num = 18f;
 		this.pagesParent.transform.position = Vector3.zero;
 		this.pagesParent.transform.rotation = Quaternion.Euler(Vector3.zero);
-		// Lays out buttons 18 degrees apart on a ring of radius, starting 36 degrees back.
-		this.pagesParent.transform.Rotate(new Vector3(0f, num * -2f, 0f));
+		// Lays out buttons pageInterval degrees apart on a ring of radius, starting two intervals
+		// back.
+		this.pagesParent.transform.Rotate(new Vector3(0f, this.pageInterval * -2f, 0f));
 		for (int i = 0; i < this.levelButtons.Length; i++)
 		{
 			this.levelButtons[i].transform.position = -Vector3.forward * this.radius;
 			this.levelButtons[i].transform.rotation = Quaternion.Euler(Vector3.zero);
 			this.levelButtons[i].transform.parent = this.pagesParent.transform;
-			this.pagesParent.transform.Rotate(new Vector3(0f, num, 0f));
+			this.pagesParent.transform.Rotate(new Vector3(0f, this.pageInterval, 0f));
 		}
 		this.pagesParent.transform.rotation = Quaternion.Euler(Vector3.zero);
 		for (int i = 0; i < this.levelButtons.Length; i++)

@@ -81,19 +81,19 @@ public class PanCtrl : MonoBehaviour {
 			}
 			
 			cPoint -= panCenter;
-			int i = 0;
-			// Vector2.Angle has no sign, so the direction comes from the cross product's two terms. From
-			// (1,0) to (1,1) gives 1 > 0, so +45.
-			float ymi = sPoint.x * cPoint.y;
-			float qui = sPoint.y * cPoint.x;
-			if (ymi > qui)
+			int sign;
+			// Vector2.Angle has no sign, so the direction comes from the cross product's two
+			// terms. From (1,0) to (1,1) gives 1 > 0, so +45.
+			float anticlockwise = sPoint.x * cPoint.y;
+			float clockwise = sPoint.y * cPoint.x;
+			if (anticlockwise > clockwise)
 			{
-				i = 1;
+				sign = 1;
 			}else
 			{
-				i = -1;
+				sign = -1;
 			}
-			nowAngle = i * Vector2.Angle(cPoint, sPoint);
+			nowAngle = sign * Vector2.Angle(cPoint, sPoint);
 			
 			
 			angle += nowAngle;

@@ -59,12 +59,10 @@ public class houseadnew : MonoBehaviour {
 		}
 		www.LoadImageIntoTexture(bannerimg);
 		print ("start "+Screen.width);
-		float ratioscale = 1f;
 		
 		newObjectWidth = bwidth;
 		newObjectHeight = bheight;
 		
-		Vector3 scale = new Vector3( Screen.width / 800, Screen.height /600, 1);
 		loadedinfo = true;
 				print ("loadbanner");
 		

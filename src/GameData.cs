@@ -110,11 +110,11 @@ public class GameData : MonoBehaviour
 
 	public static bool isWin = false;
 
-	public static int winPrefect = 120;
+	public static int winPerfect = 120;
 
 	public static int winGold = 20;
 
-	public static int winGilver = 10;
+	public static int winSilver = 10;
 
 	public static int winCopper = 5;
 
@@ -126,9 +126,9 @@ public class GameData : MonoBehaviour
 
 	public static bool inShowSetting = false;
 
-	public static bool isDebugVersioin = false;
+	public static bool isDebugVersion = false;
 
-	public static bool isEnglisgVersion = false;
+	public static bool isEnglishVersion = false;
 
 	/// <summary>
 	/// Game-over messages chosen by index.

@@ -78,7 +78,7 @@ public class GameMain : MonoBehaviour
 
 		// In a debug build running in the Windows editor, the level number is parsed from the
 		// scene name after its first 5 characters. For example, "Level12" gives 12.
-		if(GameData.isDebugVersioin&&Application.platform== RuntimePlatform.WindowsEditor){
+		if(GameData.isDebugVersion&&Application.platform== RuntimePlatform.WindowsEditor){
 			if(Application.loadedLevelName.Contains("Level")){
 				GameData.currentLevel = int.Parse(Application.loadedLevelName.Substring(5));
 			}
@@ -155,9 +155,9 @@ public class GameMain : MonoBehaviour
         // 35 = 380 seconds; the value assigned to time just above is not what counts down.
         GameData.gameTime = time + carParkingAreas.Length * 35;
 
-		GameData.winPrefect = 120;
+		GameData.winPerfect = 120;
 		GameData.winGold = 100;
-		GameData.winGilver = 60;
+		GameData.winSilver = 60;
 		GameData.winCopper = 20;
 		// Reset runs after the star thresholds are set, and these thresholds are compared against
 		// the remaining gameTime when the level is won.
@@ -181,7 +181,7 @@ public class GameMain : MonoBehaviour
 		carTarget.ChangeView ();
 	}
 
-	void OnGasDown (tk2dButton soure)
+	void OnGasDown (tk2dButton source)
 	{
 	
 		gasButton.GetComponent<tk2dSprite>().color = new Color(1,1,1,1);
@@ -192,19 +192,19 @@ public class GameMain : MonoBehaviour
 		carTarget.OnGasDown(sign);
 	}
 
-	void OnGasUp (tk2dButton soure)
+	void OnGasUp (tk2dButton source)
 	{
 		gasButton.GetComponent<tk2dSprite>().color = new Color(1,1,1,0.6f);
 		carTarget.OnGasUp ();
 	}
 
-	void OnBreakDown (tk2dButton soure)
+	void OnBreakDown (tk2dButton source)
 	{
 		breakeButton.GetComponent<tk2dSprite>().color = new Color(1,1,1,1);
 		carTarget.OnBreakDown ();
 	}
 
-	void OnBreakUp (tk2dButton soure)
+	void OnBreakUp (tk2dButton source)
 	{
 		carTarget.OnBreakUp ();
 		breakeButton.GetComponent<tk2dSprite>().color = new Color(1,1,1,0.6f);

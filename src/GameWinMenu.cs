@@ -43,11 +43,11 @@ public class GameWinMenu : MonoBehaviour
 		// (120/100/60/20). For example, 75 seconds left gives grade 2. A grade is saved only if it
 		// beats the stored one, and a missing key reads as -1, so a grade of 0 is still saved the
 		// first time.
-		if (GameData.gameTime >= GameData.winPrefect) {
+		if (GameData.gameTime >= GameData.winPerfect) {
 			result = 4;
 		} else if (GameData.gameTime >= GameData.winGold) {
 			result = 3;
-		} else if (GameData.gameTime >= GameData.winGilver) {
+		} else if (GameData.gameTime >= GameData.winSilver) {
 			result = 2;
 		} else if (GameData.gameTime >= GameData.winCopper) {
 			result = 1;
@@ -55,7 +55,7 @@ public class GameWinMenu : MonoBehaviour
 			result = 0;
 		}
 		Debug.Log("Save Grade "+result);
-		if (GameData.isDebugVersioin){
+		if (GameData.isDebugVersion){
 			if (result > PlayerPrefs.GetInt ("DebugLevel" + GameData.currentLevel, -1)) {
 				PlayerPrefs.SetInt ("DebugLevel" + GameData.currentLevel, result);
 			}
@@ -90,7 +90,7 @@ public class GameWinMenu : MonoBehaviour
 		// Stars appear 0.8 seconds apart, one per grade level. showtime is the delay of the last
 		// star, so the buttons appear right after it. Each zero-length MoveTo acts as a timer that
 		// plays that star's sound.
-		if (GameData.gameTime >= GameData.winPrefect) {
+		if (GameData.gameTime >= GameData.winPerfect) {
 			showtime = 3.6f;
             iTween.ScaleTo(s1.gameObject, iTween.Hash("delay", 0.8f, "time", 0.2, "x", 1, "y", 1, "EaseType", "easeOutBack"));
             iTween.ScaleTo(s2.gameObject, iTween.Hash("delay", 1.6f, "time", 0.2, "x", 1, "y", 1, "EaseType", "easeOutBack"));
@@ -110,7 +110,7 @@ public class GameWinMenu : MonoBehaviour
             iTween.MoveTo(gameObject, iTween.Hash("delay", 0.8f, "time", 0, "oncomplete", "Play1"));
             iTween.MoveTo(gameObject, iTween.Hash("delay", 1.6f, "time", 0, "oncomplete", "Play2"));
             iTween.MoveTo(gameObject, iTween.Hash("delay", showtime, "time", 0, "oncomplete", "Play3"));
-		} else if (GameData.gameTime >= GameData.winGilver) {
+		} else if (GameData.gameTime >= GameData.winSilver) {
             showtime = 1.6f;
             iTween.ScaleTo(s1.gameObject, iTween.Hash("delay", 0.8f, "time", 0.2, "x", 1, "y", 1, "EaseType", "easeOutBack"));
             iTween.ScaleTo(s2.gameObject, iTween.Hash("delay", 1.6f, "time", 0.2, "x", 1, "y", 1, "EaseType", "easeOutBack"));

@@ -15,7 +15,7 @@ public class LevelButtonControl : MonoBehaviour {
 		// The level number comes from the button name after "button_", so "button_12" gives 12. A
 		// name in any other form throws here.
 		level = System.Convert.ToInt32(button.name.Substring("button_".Length));
-		if (GameData.isDebugVersioin) {
+		if (GameData.isDebugVersion) {
 			grade = PlayerPrefs.GetInt("DebugLevel" + level.ToString(), -1);
 		}else {
 			grade = PlayerPrefs.GetInt("Level" + level.ToString(), -1);
@@ -73,7 +73,7 @@ public class LevelButtonControl : MonoBehaviour {
 		}
 		
 		// Debug builds open every level, whatever is saved.
-		if (GameData.isDebugVersioin) {
+		if (GameData.isDebugVersion) {
 			levelNum.renderer.enabled = true;
 			lockLevel.gameObject.transform.localScale = Vector3.zero;
 			button.enabled = true;

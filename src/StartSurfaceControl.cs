@@ -95,9 +95,9 @@ public class StartSurfaceControl : MonoBehaviour {
 		}
 
 		if (Application.systemLanguage == SystemLanguage.English) {
-			GameData.isEnglisgVersion = true;
+			GameData.isEnglishVersion = true;
 		}else {
-			GameData.isEnglisgVersion = true;
+			GameData.isEnglishVersion = true;
 		}
 		
 		GameData.soundValue = PlayerPrefs.GetFloat("SoundValue", 1);

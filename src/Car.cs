@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -422,7 +421,6 @@ public class Car : MonoBehaviour
 		this.startUpSound.volume = GameData.soundValue;
 		this.startUpSound.Play();
 		base.StartCoroutine(this.ShowMenu(this.startUpSound.clip.length / 2f));
-		yield break;
 	}
 
 	public IEnumerator ShowMenu(float needTime)
@@ -436,7 +434,6 @@ public class Car : MonoBehaviour
 		{
 			GameMain.GetInstance().carMenu.SetActive(true);
 		}
-		yield break;
 	}
 
 	/// <summary>

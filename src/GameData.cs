@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -28,13 +27,11 @@ public class GameData : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		Application.LoadLevelAsync("TransporterCity");
-		yield break;
 	}
 
 	public static IEnumerator Wait(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		yield break;
 	}
 
 	public static void InstantiateLoading()
